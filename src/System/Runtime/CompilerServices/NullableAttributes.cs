@@ -1,0 +1,42 @@
+#if !SystemRuntimeCompilerServicesNullableAttributeExists
+namespace System.Runtime.CompilerServices
+{
+    using System;
+
+    /// <summary>
+    /// A private shared attribute used to encode nullable reference types metadata.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Property | AttributeTargets.Field | AttributeTargets.Event | AttributeTargets.Parameter | AttributeTargets.ReturnValue | AttributeTargets.GenericParameter, AllowMultiple = false, Inherited = false)]
+    internal sealed partial class NullableAttribute : Attribute
+    {
+        public NullableAttribute(byte o)
+        {
+            this.NullableFlags = new byte[] { o };
+        }
+
+        public NullableAttribute(byte[] o)
+        {
+            this.NullableFlags = o;
+        }
+    }
+}
+#endif
+
+#if !SystemRuntimeCompilerServicesNullableContextAttributeExists
+namespace System.Runtime.CompilerServices
+{
+    using System;
+
+    /// <summary>
+    /// A private shared attribute used to encode nullable reference types metadata.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct | AttributeTargets.Method | AttributeTargets.Interface | AttributeTargets.Delegate, AllowMultiple = false, Inherited = false)]
+    internal sealed partial class NullableContextAttribute : Attribute
+    {
+        public NullableContextAttribute(byte o)
+        {
+            this.Flag = o;
+        }
+    }
+}
+#endif
