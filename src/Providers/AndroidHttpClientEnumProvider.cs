@@ -45,7 +45,7 @@ namespace Xamarin.VisualStudio.Android.DotNetProperties.Providers
 			{
 				new PageEnumValue(new EnumValue { Name = Options.Managed, DisplayName = Resources.AndroidHttpClient_OptionDisplayNameManaged }),
 				new PageEnumValue(new EnumValue { Name = Options.Android, DisplayName = Resources.AndroidHttpClient_OptionDisplayNameAndroid }),
-				new PageEnumValue(new EnumValue { Name = Options.Legacy, DisplayName = Resources.AndroidHttpClient_OptionDisplayNameManaged })
+				new PageEnumValue(new EnumValue { Name = Options.Legacy, DisplayName = Resources.AndroidHttpClient_OptionDisplayNameLegacy })
 			};
 		}
 

@@ -15,7 +15,6 @@ using Xamarin.VisualStudio.DotNetProperties;
 namespace Xamarin.VisualStudio.Android.DotNetProperties.Providers
 {
 	using Microsoft.VisualStudio.Shell;
-	using Threading;
 
 	internal abstract class AndroidManifestValueProviderBase : InterceptingPropertyValueProviderBase
     {

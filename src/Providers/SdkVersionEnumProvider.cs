@@ -16,7 +16,6 @@ using Xamarin.VisualStudio.Android.Services;
 
 namespace Xamarin.VisualStudio.Android.DotNetProperties.Providers
 {
-	using Threading;
 
 	[ExportDynamicEnumValuesProvider ("SdkVersionEnumProvider")]
 	[AppliesTo ("CPS & (Managed & Android)")]
