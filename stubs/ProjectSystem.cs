@@ -108,7 +108,6 @@ namespace Microsoft.VisualStudio.ProjectSystem.Properties
 	public enum ExportInterceptingPropertyValueProviderFile
 	{
 		ProjectFile,
-		UserFile,
 	}
 
 	/// <summary>Exports an interceptor for the named properties of one file.</summary>

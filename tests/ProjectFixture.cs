@@ -13,6 +13,7 @@ public sealed class ProjectFixture : IDisposable
 {
 	public static readonly string Root = FindRoot (AppDomain.CurrentDomain.BaseDirectory);
 	public static readonly string SampleSdk = Path.Combine (Root, "example", "sdk");
+	static readonly string TempRoot = Path.Combine (Path.GetTempPath (), "dotnetproperties-" + Guid.NewGuid ().ToString ("N"));
 
 	public ProjectFixture ()
 	{
@@ -34,7 +35,7 @@ public sealed class ProjectFixture : IDisposable
 	/// <summary>A new temporary folder, with a copy of <paramref name="from"/> when given.</summary>
 	public static string NewFolder (string from = null, params string[] files)
 	{
-		var folder = Path.Combine (Path.GetTempPath (), "dotnetproperties-" + Guid.NewGuid ().ToString ("N"));
+		var folder = Path.Combine (TempRoot, Guid.NewGuid ().ToString ("N"));
 		Directory.CreateDirectory (folder);
 		if (from != null)
 			foreach (var file in Directory.GetFiles (from, "*", SearchOption.AllDirectories))
@@ -56,7 +57,7 @@ public sealed class ProjectFixture : IDisposable
 	public void Dispose ()
 	{
 		Host.Dispose ();
-		Directory.Delete (Folder, true);
+		Directory.Delete (TempRoot, true);
 	}
 }
 
