@@ -61,7 +61,7 @@ public sealed class ProjectFixture : IDisposable
 	}
 }
 
-// One collection: the manifest is loaded once per process, and ANDROID_HOME is process-wide.
+// One collection: ANDROID_HOME is process-wide.
 [CollectionDefinition ("Project")]
 public sealed class ProjectCollection : ICollectionFixture<ProjectFixture>
 {

@@ -64,6 +64,10 @@ public sealed class RuleTests
 		Assert.Equal ("CJK;West;", await SetAsync ("SupportedEncodingsOther", "maybe"));
 		Assert.Equal ("West;", await SetAsync ("SupportedEncodingsCjk", "False"));
 
+		await host.Properties.SetPropertyValueAsync ("MandroidI18n", "West");
+		Assert.Equal ("West;CJK;", await SetAsync ("SupportedEncodingsCjk", "True"));
+		Assert.Equal ("True", await host.GetEvaluatedPropertyValueAsync ("SupportedEncodingsWest"));
+
 		await host.Properties.SetPropertyValueAsync ("MandroidI18n", "cjk;Mideast");
 		Assert.Equal ("False", await host.GetEvaluatedPropertyValueAsync ("SupportedEncodingsCjk"));
 		Assert.Equal ("True", await host.GetEvaluatedPropertyValueAsync ("SupportedEncodingsMideast"));
@@ -98,33 +102,23 @@ public sealed class RuleTests
 		Assert.Equal (value, await project.Host.GetEvaluatedPropertyValueAsync (name));
 	}
 
-	// The manifest is loaded once per process, so a project without one is composed in its own domain.
+	// A project composed after another's manifest was read gets none of it, and finds its own once added.
 	[Fact]
-	public void WithoutManifestReadsAreEmptyAndSetsWriteNothing ()
+	public async Task WithoutManifestReadsAreEmptyAndSetsWriteNothingUntilOneIsAdded ()
 	{
+		await project.Host.GetEvaluatedPropertyValueAsync ("AndroidManifestApplicationName");
 		var folder = ProjectFixture.NewFolder ();
-		var domain = AppDomain.CreateDomain ("no-manifest", null, AppDomain.CurrentDomain.SetupInformation);
-		try {
-			var probe = (NoManifestProbe) domain.CreateInstanceAndUnwrap (typeof (NoManifestProbe).Assembly.FullName, typeof (NoManifestProbe).FullName);
-			var values = probe.SetAndReadAll (folder);
-
-			Assert.Equal (9, values.Length);
-			Assert.All (values, value => Assert.Equal ("", value));
-			Assert.Empty (Directory.GetFileSystemEntries (folder));
-		} finally {
-			AppDomain.Unload (domain);
-		}
-	}
-}
-
-public sealed class NoManifestProbe : MarshalByRefObject
-{
-	/// <summary>Sets every manifest property, then reads each back.</summary>
-	public string[] SetAndReadAll (string folder) => Task.Run (async () => {
 		using var host = ProjectFixture.NewHost (folder);
 		var names = host.InterceptedPropertyNames.Where (n => n.StartsWith ("AndroidManifest") && !n.StartsWith ("AndroidManifestRequired")).ToArray ();
 		foreach (var name in names)
 			await host.SetPropertyValueAsync (name, "x");
-		return await Task.WhenAll (names.Select (host.GetEvaluatedPropertyValueAsync));
-	}).GetAwaiter ().GetResult ();
+		var values = await Task.WhenAll (names.Select (host.GetEvaluatedPropertyValueAsync));
+
+		Assert.Equal (9, values.Length);
+		Assert.All (values, value => Assert.Equal ("", value));
+		Assert.Empty (Directory.GetFileSystemEntries (folder));
+
+		File.Copy (Path.Combine (ProjectFixture.Root, "example", "sample", "AndroidManifest.xml"), Path.Combine (folder, "AndroidManifest.xml"));
+		Assert.Equal ("com.example.sample", await host.GetEvaluatedPropertyValueAsync ("AndroidManifestApplicationPackageName"));
+	}
 }

@@ -1,10 +1,12 @@
 /*
- * Gives the manifest-backed property providers one shared IAndroidApplicationManifest. On first
- * access, AndroidManifest looks up the AndroidManifest.xml item path through the project item
- * provider and then has the manifest service load that file. Both steps run once through AsyncLazy
- * on the Visual Studio JoinableTaskFactory, and every later caller gets that same result, null
- * included.
+ * Gives the manifest-backed property providers of one project one shared
+ * IAndroidApplicationManifest. On first access, AndroidManifest looks up the AndroidManifest.xml
+ * item path through the project item provider and then has the manifest service load that file.
+ * Both steps run once per project through AsyncLazy on the Visual Studio JoinableTaskFactory, and
+ * every later caller of that project gets that same manifest; a null result is not kept, so the
+ * next access looks again.
  */
+using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Microsoft.VisualStudio.ProjectSystem;
 using Microsoft.VisualStudio.ProjectSystem.Properties;
@@ -18,12 +20,8 @@ namespace Xamarin.VisualStudio.Android.DotNetProperties.Providers
 
 	internal abstract class AndroidManifestValueProviderBase : InterceptingPropertyValueProviderBase
     {
-		/// <summary>
-		/// These fields are static, so every subclass constructor overwrites them. The lazy loaders
-		/// read whatever values were set before their first run.
-		/// </summary>
-		private static IProjectItemProvider _projectItemProvider;
-		private static IAndroidManifestService _androidManifestService;
+		private readonly IProjectItemProvider _projectItemProvider;
+		private readonly IAndroidManifestService _androidManifestService;
 
 		protected AndroidManifestValueProviderBase(IProjectItemProvider projectItemProvider, IAndroidManifestService androidManifestService)
 		{
@@ -32,23 +30,47 @@ namespace Xamarin.VisualStudio.Android.DotNetProperties.Providers
 		}
 
 		/// <summary>
-		/// Each access awaits the same cached task, so a null from the first load is returned to
-		/// every later caller.
+		/// Each access of a project awaits the same cached task until it gives null; then the
+		/// project's loaders are dropped and the next access loads again.
 		/// </summary>
-		protected Task<IAndroidApplicationManifest> AndroidManifest => AndroidManifestLazy.GetValueAsync();
+		protected Task<IAndroidApplicationManifest> AndroidManifest => _projectItemProvider == null
+			? Task.FromResult<IAndroidApplicationManifest>(null)
+			: AndroidManifestLazies.GetValue(_projectItemProvider, _ => new AndroidManifestLoader(this)).GetAsync(_projectItemProvider);
 
-		static readonly AsyncLazy<string> AndroidManifestFilePathLazy = new AsyncLazy<string>(async () =>
+		// Keyed by the project's item provider, one per project, so projects never share a manifest.
+		static readonly ConditionalWeakTable<IProjectItemProvider, AndroidManifestLoader> AndroidManifestLazies = new ConditionalWeakTable<IProjectItemProvider, AndroidManifestLoader>();
+
+		private sealed class AndroidManifestLoader
 		{
-			return await GetAndroidManifestFilePathAsync().ConfigureAwait (true);
-		}, ThreadHelper.JoinableTaskFactory);
+			internal AndroidManifestLoader(AndroidManifestValueProviderBase provider)
+			{
+				AndroidManifestFilePathLazy = new AsyncLazy<string>(async () =>
+				{
+					return await provider.GetAndroidManifestFilePathAsync().ConfigureAwait (true);
+				}, ThreadHelper.JoinableTaskFactory);
 
+				AndroidManifestLazy = new AsyncLazy<IAndroidApplicationManifest>(async () =>
+				{
+					return await provider.GetAndroidManifestAsync(AndroidManifestFilePathLazy).ConfigureAwait (true);
+				}, ThreadHelper.JoinableTaskFactory);
+			}
 
-		static readonly AsyncLazy<IAndroidApplicationManifest> AndroidManifestLazy = new AsyncLazy<IAndroidApplicationManifest>(async () =>
-		{
-			return await GetAndroidManifestAsync().ConfigureAwait (true);
-		}, ThreadHelper.JoinableTaskFactory);
+			readonly AsyncLazy<string> AndroidManifestFilePathLazy;
 
-		private async static Task<string> GetAndroidManifestFilePathAsync()
+			readonly AsyncLazy<IAndroidApplicationManifest> AndroidManifestLazy;
+
+			internal async Task<IAndroidApplicationManifest> GetAsync(IProjectItemProvider project)
+			{
+				var manifest = await AndroidManifestLazy.GetValueAsync().ConfigureAwait (true);
+				if (manifest == null)
+				{
+					AndroidManifestLazies.Remove(project);
+				}
+				return manifest;
+			}
+		}
+
+		private async Task<string> GetAndroidManifestFilePathAsync()
 		{
 			if (_projectItemProvider != null)
 			{
@@ -58,9 +80,9 @@ namespace Xamarin.VisualStudio.Android.DotNetProperties.Providers
 			return null;
 		}
 
-		private async static Task<IAndroidApplicationManifest> GetAndroidManifestAsync()
+		private async Task<IAndroidApplicationManifest> GetAndroidManifestAsync(AsyncLazy<string> androidManifestFilePathLazy)
 		{
-			var androidManifestFilePath = await AndroidManifestFilePathLazy.GetValueAsync().ConfigureAwait (true);
+			var androidManifestFilePath = await androidManifestFilePathLazy.GetValueAsync().ConfigureAwait (true);
 			// The manifest is loaded only when both the file path and the service are present;
 			// otherwise the result is null.
 			if (androidManifestFilePath != null && _androidManifestService != null)

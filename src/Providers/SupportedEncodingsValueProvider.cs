@@ -85,18 +85,20 @@ namespace Xamarin.VisualStudio.Android.DotNetProperties.Providers
             {
                 if (!propertyValues.Contains(valueToModify))
                 {
-                    // Example: with the list "West;" and the CJK checkbox turned on, the result is
-                    // "West;CJK;". Each appended token carries its own trailing separator.
-                    setValue = $"{unevaluatedMSBuildPropertyValue}{valueToModify}{ListSeparator}";
+                    // Example: with the list "West;" or "West" and the CJK checkbox turned on, the
+                    // result is "West;CJK;". A last token without its separator gets one first, and
+                    // each appended token carries its own trailing separator.
+                    var separator = unevaluatedMSBuildPropertyValue.Length == 0 || unevaluatedMSBuildPropertyValue.EndsWith(ListSeparator.ToString()) ? string.Empty : ListSeparator.ToString();
+                    setValue = $"{unevaluatedMSBuildPropertyValue}{separator}{valueToModify}{ListSeparator}";
                 }
             }
             else if (string.Equals(unevaluatedPropertyValue, bool.FalseString, StringComparison.OrdinalIgnoreCase))
             {
                 if (propertyValues.Contains(valueToModify))
                 {
-                    // The token is removed together with its trailing separator, so "West;CJK;"
-                    // with CJK turned off becomes "West;".
-                    setValue = unevaluatedMSBuildPropertyValue.Replace($"{valueToModify}{ListSeparator}", string.Empty);
+                    // The token is removed together with its separator, so "West;CJK;" with CJK
+                    // turned off becomes "West;", and "West;CJK" becomes "West".
+                    setValue = string.Join(ListSeparator.ToString(), propertyValues.Where(value => value != valueToModify));
                 }
             }
 
