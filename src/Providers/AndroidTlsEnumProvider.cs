@@ -48,7 +48,7 @@ namespace Xamarin.VisualStudio.Android.DotNetProperties.Providers
 
 		public Task<ICollection<IEnumValue>> GetListedValuesAsync()
 		{
-			return Task.FromResult(enums as ICollection<IEnumValue>);
+			return Task.FromResult<ICollection<IEnumValue>>(enums);
 		}
 
 		public Task<IEnumValue> TryCreateEnumValueAsync(string userSuppliedValue)

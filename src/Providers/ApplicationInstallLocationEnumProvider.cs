@@ -4,7 +4,7 @@
  * built for each provider request. Listing returns that list in its declared order, and lookup
  * matches a typed value against the option names.
  */
-using YL = Xamarin.VisualStudio.Android.DotNetProperties.Properties.Resources;
+using DevPropResources = Xamarin.VisualStudio.Android.DotNetProperties.Properties.Resources;
 using System.ComponentModel.Composition;
 using System.Threading.Tasks;
 using Microsoft.VisualStudio.ProjectSystem;
@@ -43,9 +43,9 @@ namespace Xamarin.VisualStudio.Android.DotNetProperties.Providers
 		internal ApplicationInstallLocationEnumGenerator ()
 		{
 			enums = new List<IEnumValue> {
-				new PageEnumValue (new EnumValue { Name = Options.InternalOnly, DisplayName = YL.ApplicationInstallLocation_OptionDisplayName_InternalOnly }),
-				new PageEnumValue (new EnumValue { Name = Options.PreferInternal, DisplayName = YL.ApplicationInstallLocation_OptionDisplayName_PreferInternal }),
-				new PageEnumValue (new EnumValue { Name = Options.PreferExternal, DisplayName = YL.ApplicationInstallLocation_OptionDisplayName_PreferExternal })
+				new PageEnumValue (new EnumValue { Name = Options.InternalOnly, DisplayName = DevPropResources.ApplicationInstallLocation_OptionDisplayName_InternalOnly }),
+				new PageEnumValue (new EnumValue { Name = Options.PreferInternal, DisplayName = DevPropResources.ApplicationInstallLocation_OptionDisplayName_PreferInternal }),
+				new PageEnumValue (new EnumValue { Name = Options.PreferExternal, DisplayName = DevPropResources.ApplicationInstallLocation_OptionDisplayName_PreferExternal })
 			};
 		}
 

@@ -48,14 +48,12 @@ namespace Xamarin.VisualStudio.Android.DotNetProperties.Providers
 		/// </summary>
 		public override async Task<string> OnGetUnevaluatedPropertyValueAsync(string propertyName, string unevaluatedPropertyValue, IProjectProperties defaultProperties)
 		{
-			var applicationPackageName = await GetApplicationPackageNameAsync().ConfigureAwait(true);
-			return applicationPackageName;
+			return await GetApplicationPackageNameAsync().ConfigureAwait(true);
 		}
 
 		public override async Task<string> OnGetEvaluatedPropertyValueAsync(string propertyName, string evaluatedPropertyValue, IProjectProperties defaultProperties)
 		{
-			var applicationPackageName = await GetApplicationPackageNameAsync().ConfigureAwait(true);
-			return applicationPackageName;
+			return await GetApplicationPackageNameAsync().ConfigureAwait(true);
 		}
 
 		private async Task<string> GetApplicationPackageNameAsync()

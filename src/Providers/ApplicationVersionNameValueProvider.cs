@@ -50,7 +50,7 @@ namespace Xamarin.VisualStudio.Android.DotNetProperties.Providers
 			string unevaluatedPropertyValue,
 			IProjectProperties defaultProperties)
 		{
-			return await GetApplicationNameAsync ().ConfigureAwait (true);
+			return await GetApplicationVersionNameAsync ().ConfigureAwait (true);
 		}
 
 		public override async Task<string> OnGetEvaluatedPropertyValueAsync (
@@ -58,14 +58,13 @@ namespace Xamarin.VisualStudio.Android.DotNetProperties.Providers
 			string evaluatedPropertyValue,
 			IProjectProperties defaultProperties)
 		{
-			return await GetApplicationNameAsync ().ConfigureAwait (true);
+			return await GetApplicationVersionNameAsync ().ConfigureAwait (true);
 		}
 
 		/// <summary>
-		/// Returns the manifest's VersionName, not its label, or an empty string when no manifest
-		/// is available.
+		/// Returns the manifest's VersionName, or an empty string when no manifest is available.
 		/// </summary>
-		async Task<string> GetApplicationNameAsync ()
+		async Task<string> GetApplicationVersionNameAsync ()
 		{
 			var manifest = await AndroidManifest.ConfigureAwait (true);
 			if (manifest != null) {

@@ -44,14 +44,12 @@ namespace Xamarin.VisualStudio.Android.DotNetProperties.Providers
 
 		public override async Task<string> OnGetUnevaluatedPropertyValueAsync(string propertyName, string unevaluatedPropertyValue, IProjectProperties defaultProperties)
 		{
-			var minSdkVersion = await GetMinimumSdkVersionAsync().ConfigureAwait(true);
-			return minSdkVersion;
+			return await GetMinimumSdkVersionAsync().ConfigureAwait(true);
 		}
 
 		public override async Task<string> OnGetEvaluatedPropertyValueAsync(string propertyName, string evaluatedPropertyValue, IProjectProperties defaultProperties)
 		{
-			var minSdkVersion = await GetMinimumSdkVersionAsync().ConfigureAwait(true);
-			return minSdkVersion;
+			return await GetMinimumSdkVersionAsync().ConfigureAwait(true);
 		}
 
 		private async Task<string> GetMinimumSdkVersionAsync()

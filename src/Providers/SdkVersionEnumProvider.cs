@@ -54,15 +54,14 @@ namespace Xamarin.VisualStudio.Android.DotNetProperties.Providers
 
 		public Task<ICollection<IEnumValue>> GetListedValuesAsync ()
 		{
-			return Task.FromResult (enums.Value as ICollection<IEnumValue>);
+			return Task.FromResult<ICollection<IEnumValue>> (enums.Value);
 		}
 
 		public Task<IEnumValue> TryCreateEnumValueAsync (string userSuppliedValue)
 		{
-			var values = enums.Value;
 			// Only an exact, case-sensitive match on the API level text succeeds. Any other text
 			// yields null, which with AllowCustomValues false means the value is rejected.
-			return Task.FromResult (values.FirstOrDefault (o => o.Name == userSuppliedValue));
+			return Task.FromResult (enums.Value.FirstOrDefault (o => o.Name == userSuppliedValue));
 		}
 
 		List<IEnumValue> GetSdkVersionEnums ()

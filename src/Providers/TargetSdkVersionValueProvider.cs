@@ -44,14 +44,12 @@ namespace Xamarin.VisualStudio.Android.DotNetProperties.Providers
 		/// </summary>
 		public override async Task<string> OnGetUnevaluatedPropertyValueAsync(string propertyName, string unevaluatedPropertyValue, IProjectProperties defaultProperties)
 		{
-			var targetSdkVersion = await GetTargetSdkVersionAsync().ConfigureAwait(true);
-			return targetSdkVersion;
+			return await GetTargetSdkVersionAsync().ConfigureAwait(true);
 		}
 
 		public override async Task<string> OnGetEvaluatedPropertyValueAsync(string propertyName, string evaluatedPropertyValue, IProjectProperties defaultProperties)
 		{
-			var targetSdkVersion = await GetTargetSdkVersionAsync().ConfigureAwait(true);
-			return targetSdkVersion;
+			return await GetTargetSdkVersionAsync().ConfigureAwait(true);
 		}
 
 		private async Task<string> GetTargetSdkVersionAsync()

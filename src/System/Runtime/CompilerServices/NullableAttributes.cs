@@ -11,14 +11,14 @@ namespace System.Runtime.CompilerServices
     {
         public readonly byte[] NullableFlags;
 
-        public NullableAttribute(byte o)
+        public NullableAttribute(byte flag)
         {
-            this.NullableFlags = new byte[] { o };
+            this.NullableFlags = new byte[] { flag };
         }
 
-        public NullableAttribute(byte[] o)
+        public NullableAttribute(byte[] flags)
         {
-            this.NullableFlags = o;
+            this.NullableFlags = flags;
         }
     }
 }
@@ -37,9 +37,9 @@ namespace System.Runtime.CompilerServices
     {
         public readonly byte Flag;
 
-        public NullableContextAttribute(byte o)
+        public NullableContextAttribute(byte flag)
         {
-            this.Flag = o;
+            this.Flag = flag;
         }
     }
 }
