@@ -18,7 +18,7 @@ namespace Xamarin.VisualStudio.Android.DotNetProperties
 	[PackageRegistration (UseManagedResourcesOnly = true, AllowsBackgroundLoading = true)]
 	// This attribute exists so VS shows the extension in installed products
 	[InstalledProductRegistration ("#110", "#112", "1.0", IconResourceID = 400)]
-	[Guid ("455963C5-B5C5-4534-A39B-9428CCB64F90")]
+	[Guid (Guids.guidPackageString)]
 	public sealed class VSPackage : AsyncPackage
 	{
 	}

@@ -16,7 +16,7 @@ namespace Xamarin.VisualStudio.Android.DotNetProperties.Providers
 	using Properties;
 
 	[ExportDynamicEnumValuesProvider("AndroidHttpClientEnumProvider")]
-	[AppliesTo("CPS & (Managed & Android)")]
+	[AppliesTo(ProjectCapability.AndroidCPS)]
 	internal class AndroidHttpClientEnumProvider : IDynamicEnumValuesProvider
 	{
 		public Task<IDynamicEnumValuesGenerator> GetProviderAsync(IList<NameValuePair> options)

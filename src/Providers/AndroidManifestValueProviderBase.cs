@@ -74,7 +74,7 @@ namespace Xamarin.VisualStudio.Android.DotNetProperties.Providers
 		{
 			if (_projectItemProvider != null)
 			{
-				return await ProjectHelper.FindItemPathAsync(_projectItemProvider, "AndroidManifest.xml").ConfigureAwait (true);
+				return await ProjectHelper.FindItemPathAsync(_projectItemProvider, Constants.Android.ManifestFileName).ConfigureAwait (true);
 			}
 
 			return null;

@@ -16,7 +16,7 @@ namespace Xamarin.VisualStudio.Android.DotNetProperties.Providers
 	using Properties;
 
 	[ExportDynamicEnumValuesProvider("AndroidPackageFormatEnumProvider")]
-	[AppliesTo("CPS & (Managed & Android)")]
+	[AppliesTo(ProjectCapability.AndroidCPS)]
 	internal class AndroidPackageFormatEnumProvider : IDynamicEnumValuesProvider
 	{
 		public Task<IDynamicEnumValuesGenerator> GetProviderAsync(IList<NameValuePair> options)

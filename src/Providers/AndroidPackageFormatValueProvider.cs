@@ -24,7 +24,7 @@ namespace Xamarin.VisualStudio.Android.DotNetProperties.Providers
         {
             // The match is exact and case-sensitive. "AAB" or any other format sets nothing, and
             // the two settings written earlier are not reverted when the format is switched away.
-            if (unevaluatedPropertyValue == "aab")
+            if (unevaluatedPropertyValue == AndroidPackageFormatEnumGenerator.Options.Aab)
             {
                 await defaultProperties.SetPropertyValueAsync(PropertyNames.AndroidUseAapt2, bool.TrueString, dimensionalConditions).ConfigureAwait(true);
                 await defaultProperties.SetPropertyValueAsync(PropertyNames.AndroidCreatePackagePerAbi, bool.FalseString, dimensionalConditions).ConfigureAwait(true);

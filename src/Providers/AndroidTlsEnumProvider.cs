@@ -16,7 +16,7 @@ namespace Xamarin.VisualStudio.Android.DotNetProperties.Providers
 	using Properties;
 
 	[ExportDynamicEnumValuesProvider("AndroidTlsEnumProvider")]
-	[AppliesTo("CPS & (Managed & Android)")]
+	[AppliesTo(ProjectCapability.AndroidCPS)]
 	internal class AndroidTlsEnumProvider : IDynamicEnumValuesProvider
 	{
 		public Task<IDynamicEnumValuesGenerator> GetProviderAsync(IList<NameValuePair> options)

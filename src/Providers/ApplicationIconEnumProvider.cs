@@ -20,7 +20,7 @@ namespace Xamarin.VisualStudio.Android.DotNetProperties.Providers
 {
 	// Used to populate the ApplicationIcon dropdown.
 	[ExportDynamicEnumValuesProvider ("ApplicationIconEnumProvider")]
-	[AppliesTo ("CPS & (Managed & Android)")]
+	[AppliesTo (ProjectCapability.AndroidCPS)]
 	class ApplicationIconEnumProvider : IDynamicEnumValuesProvider
 	{
 		readonly IProjectItemProvider _projectItemProvider;
@@ -101,7 +101,7 @@ namespace Xamarin.VisualStudio.Android.DotNetProperties.Providers
 			var androidIcons = new List<string> ();
 			HashSet<string> alreadyAdded = new HashSet<string> ();
 
-			var androidResources = await _projectItemProvider.GetItemsAsync ("AndroidResource").ConfigureAwait (true);
+			var androidResources = await _projectItemProvider.GetItemsAsync (Constants.BuildActions.AndroidResource).ConfigureAwait (true);
 
 			foreach (var androidResource in androidResources) {
 				var fileInclude = androidResource.EvaluatedInclude;

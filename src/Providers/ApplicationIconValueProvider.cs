@@ -18,8 +18,8 @@ namespace Xamarin.VisualStudio.Android.DotNetProperties.Providers
 	// Interceptor for the "android:icon" attribute on the https://developer.android.com/guide/topics/manifest/application-element.html element
 
 	// Use ExportInterceptingPropertyValueProvider to declare the property Android.AndroidManifestApplicationIcon.
-	[ExportInterceptingPropertyValueProvider ("AndroidManifestApplicationIcon", ExportInterceptingPropertyValueProviderFile.ProjectFile)]
-	[AppliesTo ("CPS & (Managed & Android)")]
+	[ExportInterceptingPropertyValueProvider (Constants.PropertyNames.AndroidManifestApplicationIcon, ExportInterceptingPropertyValueProviderFile.ProjectFile)]
+	[AppliesTo (ProjectCapability.AndroidCPS)]
 	sealed class ApplicationIconValueProvider : AndroidManifestValueProviderBase
 	{
 		[ImportingConstructor]

@@ -16,7 +16,7 @@ using System.Linq;
 namespace Xamarin.VisualStudio.Android.DotNetProperties.Providers
 {
 	[ExportDynamicEnumValuesProvider ("ApplicationInstallLocationEnumProvider")]
-	[AppliesTo ("CPS & (Managed & Android)")]
+	[AppliesTo (ProjectCapability.AndroidCPS)]
 	class ApplicationInstallLocationEnumProvider : IDynamicEnumValuesProvider
 	{
 		public Task<IDynamicEnumValuesGenerator> GetProviderAsync (IList<NameValuePair> options)

@@ -18,8 +18,8 @@ namespace Xamarin.VisualStudio.Android.DotNetProperties.Providers
 	// Interceptor for the "android:installLocation" attribute on the https://developer.android.com/guide/topics/manifest/manifest-element.html element
 
 	// Use ExportInterceptingPropertyValueProvider to declare the property Android.AndroidManifestApplicationInstallLocation.
-	[ExportInterceptingPropertyValueProvider ("AndroidManifestApplicationInstallLocation", ExportInterceptingPropertyValueProviderFile.ProjectFile)]
-	[AppliesTo ("CPS & (Managed & Android)")]
+	[ExportInterceptingPropertyValueProvider (Constants.PropertyNames.AndroidManifestApplicationInstallLocation, ExportInterceptingPropertyValueProviderFile.ProjectFile)]
+	[AppliesTo (ProjectCapability.AndroidCPS)]
 	sealed class ApplicationInstallLocationValueProvider : AndroidManifestValueProviderBase
 	{
 		[ImportingConstructor]

@@ -18,8 +18,8 @@ namespace Xamarin.VisualStudio.Android.DotNetProperties.Providers
 	// Interceptor for the "android:label" attribute on the https://developer.android.com/guide/topics/manifest/application-element.html element
 
 	// Use ExportInterceptingPropertyValueProvider to declare the property Android.AndroidManifestApplicationName.
-	[ExportInterceptingPropertyValueProvider ("AndroidManifestApplicationName", ExportInterceptingPropertyValueProviderFile.ProjectFile)]
-	[AppliesTo ("CPS & (Managed & Android)")]
+	[ExportInterceptingPropertyValueProvider (Constants.PropertyNames.AndroidManifestApplicationName, ExportInterceptingPropertyValueProviderFile.ProjectFile)]
+	[AppliesTo (ProjectCapability.AndroidCPS)]
 	sealed class ApplicationNameValueProvider : AndroidManifestValueProviderBase
 	{
 		[ImportingConstructor]

@@ -16,8 +16,8 @@ namespace Xamarin.VisualStudio.Android.DotNetProperties.Providers
 {
 	using VisualStudio.DotNetProperties.Providers;
 
-	[ExportInterceptingPropertyValueProvider("AndroidManifestApplicationPackageName", ExportInterceptingPropertyValueProviderFile.ProjectFile)]
-	[AppliesTo("CPS & (Managed & Android)")]
+	[ExportInterceptingPropertyValueProvider(Constants.PropertyNames.AndroidManifestApplicationPackageName, ExportInterceptingPropertyValueProviderFile.ProjectFile)]
+	[AppliesTo(ProjectCapability.AndroidCPS)]
 	internal sealed class ApplicationPackageNameValueProvider : AndroidManifestValueProviderBase
 	{
 		[ImportingConstructor]
@@ -70,7 +70,7 @@ namespace Xamarin.VisualStudio.Android.DotNetProperties.Providers
 		}
 	}
 
-	[ExportInterceptingPropertyValueProvider("AndroidManifestRequiredPermissionsDescription", ExportInterceptingPropertyValueProviderFile.ProjectFile)]
+	[ExportInterceptingPropertyValueProvider(PropertyName, ExportInterceptingPropertyValueProviderFile.ProjectFile)]
 	internal sealed class RequiredPermissionsDescriptionValueProvider : NoOpInterceptingPropertyValueProvider
 	{
 		private const string PropertyName = "AndroidManifestRequiredPermissionsDescription";

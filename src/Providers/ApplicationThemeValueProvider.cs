@@ -18,8 +18,8 @@ namespace Xamarin.VisualStudio.Android.DotNetProperties.Providers
 	// Interceptor for the "android:theme" attribute on the https://developer.android.com/guide/topics/manifest/application-element.html element
 
 	// Use ExportInterceptingPropertyValueProvider to declare the property Android.AndroidManifestApplicationTheme.
-	[ExportInterceptingPropertyValueProvider ("AndroidManifestApplicationTheme", ExportInterceptingPropertyValueProviderFile.ProjectFile)]
-	[AppliesTo ("CPS & (Managed & Android)")]
+	[ExportInterceptingPropertyValueProvider (Constants.PropertyNames.AndroidManifestApplicationTheme, ExportInterceptingPropertyValueProviderFile.ProjectFile)]
+	[AppliesTo (ProjectCapability.AndroidCPS)]
 	sealed class ApplicationThemeValueProvider : AndroidManifestValueProviderBase
 	{
 		[ImportingConstructor]

@@ -18,8 +18,8 @@ namespace Xamarin.VisualStudio.Android.DotNetProperties.Providers
 	// Interceptor for the "android:versionName" attribute on the https://developer.android.com/guide/topics/manifest/manifest-element.html element
 
 	// Use ExportInterceptingPropertyValueProvider to declare the property Android.AndroidManifestApplicationVersionName.
-	[ExportInterceptingPropertyValueProvider ("AndroidManifestApplicationVersionName", ExportInterceptingPropertyValueProviderFile.ProjectFile)]
-	[AppliesTo ("CPS & (Managed & Android)")]
+	[ExportInterceptingPropertyValueProvider (Constants.PropertyNames.AndroidManifestApplicationVersionName, ExportInterceptingPropertyValueProviderFile.ProjectFile)]
+	[AppliesTo (ProjectCapability.AndroidCPS)]
 	sealed class ApplicationVersionNameValueProvider : AndroidManifestValueProviderBase
 	{
 		[ImportingConstructor]

@@ -18,8 +18,8 @@ namespace Xamarin.VisualStudio.Android.DotNetProperties.Providers
 	// Interceptor for the "android:versionCode" attribute on the https://developer.android.com/guide/topics/manifest/manifest-element.html element
 
 	// Use ExportInterceptingPropertyValueProvider to declare the property Android.AndroidManifestApplicationVersionNumber.
-	[ExportInterceptingPropertyValueProvider ("AndroidManifestApplicationVersionNumber", ExportInterceptingPropertyValueProviderFile.ProjectFile)]
-	[AppliesTo ("CPS & (Managed & Android)")]
+	[ExportInterceptingPropertyValueProvider (Constants.PropertyNames.AndroidManifestApplicationVersionNumber, ExportInterceptingPropertyValueProviderFile.ProjectFile)]
+	[AppliesTo (ProjectCapability.AndroidCPS)]
 	sealed class ApplicationVersionNumberValueProvider : AndroidManifestValueProviderBase
 	{
 		[ImportingConstructor]

@@ -7,7 +7,7 @@ using Xamarin.VisualStudio.DotNetProperties.Providers;
 
 namespace Xamarin.VisualStudio.Android.DotNetProperties.Providers
 {
-	[ExportInterceptingPropertyValueProvider("SupportedEncodingsDescription", ExportInterceptingPropertyValueProviderFile.ProjectFile)]
+	[ExportInterceptingPropertyValueProvider(PropertyName, ExportInterceptingPropertyValueProviderFile.ProjectFile)]
 	internal sealed class CodesetsDescriptionValueProvider : NoOpInterceptingPropertyValueProvider
 	{
 		private const string PropertyName = "SupportedEncodingsDescription";

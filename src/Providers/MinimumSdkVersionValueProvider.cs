@@ -13,8 +13,8 @@ using Xamarin.VisualStudio.Android.Services;
 
 namespace Xamarin.VisualStudio.Android.DotNetProperties.Providers
 {
-	[ExportInterceptingPropertyValueProvider("AndroidManifestMinimumSdkVersion", ExportInterceptingPropertyValueProviderFile.ProjectFile)]
-	[AppliesTo("CPS & (Managed & Android)")]
+	[ExportInterceptingPropertyValueProvider(Constants.PropertyNames.AndroidManifestMinimumSdkVersion, ExportInterceptingPropertyValueProviderFile.ProjectFile)]
+	[AppliesTo(ProjectCapability.AndroidCPS)]
     internal sealed class MinimumSdkVersionValueProvider : AndroidManifestValueProviderBase
 	{
 		[ImportingConstructor]

@@ -18,7 +18,7 @@ namespace Xamarin.VisualStudio.Android.DotNetProperties.Providers
 {
 
 	[ExportDynamicEnumValuesProvider ("SdkVersionEnumProvider")]
-	[AppliesTo ("CPS & (Managed & Android)")]
+	[AppliesTo (ProjectCapability.AndroidCPS)]
 	class SdkVersionEnumProvider : IDynamicEnumValuesProvider
 	{
 		readonly IAndroidSdk androidSdkService;

@@ -18,11 +18,11 @@ namespace Xamarin.VisualStudio.Android.DotNetProperties.Providers
     [ExportInterceptingPropertyValueProvider(
         new[]
         {
-            "SupportedEncodingsCjk",
-            "SupportedEncodingsMideast",
-            "SupportedEncodingsRare",
-            "SupportedEncodingsWest",
-            "SupportedEncodingsOther",
+            CjkPropertyName,
+            MideastPropertyName,
+            RarePropertyName,
+            WestPropertyName,
+            OtherPropertyName,
         },
         ExportInterceptingPropertyValueProviderFile.ProjectFile)]
     [AppliesTo(ProjectCapability.AndroidCPS)]

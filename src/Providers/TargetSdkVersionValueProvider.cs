@@ -13,8 +13,8 @@ using Xamarin.VisualStudio.Android.Services;
 
 namespace Xamarin.VisualStudio.Android.DotNetProperties.Providers
 {
-	[ExportInterceptingPropertyValueProvider("AndroidManifestTargetSdkVersion", ExportInterceptingPropertyValueProviderFile.ProjectFile)]
-	[AppliesTo("CPS & (Managed & Android)")]
+	[ExportInterceptingPropertyValueProvider(Constants.PropertyNames.AndroidManifestTargetSdkVersion, ExportInterceptingPropertyValueProviderFile.ProjectFile)]
+	[AppliesTo(ProjectCapability.AndroidCPS)]
     internal sealed class TargetSdkVersionValueProvider : AndroidManifestValueProviderBase
 	{
 		[ImportingConstructor]
